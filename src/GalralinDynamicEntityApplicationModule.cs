@@ -1,0 +1,31 @@
+using global::EvreVex.Galralin.DynamicQuery;
+using Microsoft.Extensions.DependencyInjection;
+using Ixtetor.Galralin.Application;
+using Ixtetor.Galralin.AutoMapper;
+using Ixtetor.Galralin.Modularity;
+using EvreVex.Galralin.DynamicPermission;
+
+namespace EvreVex.Galralin.DynamicEntity
+{
+    /// <summary>
+    /// The module attributes declare which modules this one depends on.
+    /// </summary>
+    [DependsOn(
+        typeof(GalralinDynamicEntityDomainModule),
+        typeof(GalralinDynamicEntityApplicationContractsModule),
+        typeof(GalralinDynamicPermissionApplicationContractsModule),
+        typeof(GalralinDddApplicationModule),
+        typeof(GalralinAutoMapperModule))]
+    [DependsOn(typeof(GalralinDynamicQueryApplicationModule))]
+    public class GalralinDynamicEntityApplicationModule : GalralinModule
+    {
+        public override void ConfigureServices(ServiceConfigurationContext context)
+        {
+            // Registers AutoMapper as the object mapper for this module, which matches the
+            // ObjectMapperContext set in DynamicEntityAppService.
+            context.Services.AddAutoMapperObjectMapper<GalralinDynamicEntityApplicationModule>();
+            // With validate set to true, the maps added from this assembly are validated.
+            Configure<GalralinAutoMapperOptions>(options => { options.AddMaps<GalralinDynamicEntityApplicationModule>(validate: true); });
+        }
+    }
+}
