@@ -1,0 +1,14 @@
+using System;
+using EvreVex.Galralin.DynamicEntity.ModelDefinitions.Dtos;
+using Verto.Vcp.Application.Dtos;
+
+namespace EvreVex.Galralin.DynamicEntity.DynamicEntities.Dtos;
+
+public class DynamicEntityDto : ExtensibleFullAuditedEntityDto<Guid>, IHasFieldsObject
+{
+    public string Name { get; set; } = null!;
+
+    public string? DisplayName { get; set; }
+
+    public ModelDefinitionDto? ModelDefinition { get; set; }
+}

@@ -1,0 +1,23 @@
+// Stand-in for the framework's Verto.Vcp.Application.Services base of application services (no package
+// of the framework is served). The start-up sets ServiceProvider when it builds a service.
+using Microsoft.Extensions.DependencyInjection;
+using Microsoft.Extensions.Logging;
+using Verto.Vcp.ObjectMapping;
+
+namespace Verto.Vcp.Application.Services;
+
+public abstract class ApplicationService
+{
+    public IServiceProvider ServiceProvider { get; set; } = default!;
+
+    protected Type? LocalizationResource { get; set; }
+
+    /// <summary>The module whose object mapper this service uses; unset, the default one.</summary>
+    protected Type? ObjectMapperContext { get; set; }
+
+    protected ILogger Logger => ServiceProvider.GetRequiredService<ILoggerFactory>().CreateLogger(GetType().FullName!);
+
+    protected IObjectMapper ObjectMapper => ObjectMapperContext == null
+        ? ServiceProvider.GetRequiredService<IObjectMapper>()
+        : (IObjectMapper)ServiceProvider.GetRequiredService(typeof(IObjectMapper<>).MakeGenericType(ObjectMapperContext));
+}

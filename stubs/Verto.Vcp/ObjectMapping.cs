@@ -1,0 +1,14 @@
+// Stand-in for the framework's Verto.Vcp object mapper abstraction (no package of the framework is served).
+namespace Verto.Vcp.ObjectMapping;
+
+public interface IObjectMapper
+{
+    TDestination Map<TSource, TDestination>(TSource source);
+
+    TDestination Map<TSource, TDestination>(TSource source, TDestination destination);
+}
+
+/// <summary>The object mapper of one context (a module), chosen through ObjectMapperContext.</summary>
+public interface IObjectMapper<TContext> : IObjectMapper
+{
+}

@@ -1,0 +1,15 @@
+// Stand-in for the framework's Verto.Vcp string and query extensions (no package of the framework is served).
+using System.Linq.Expressions;
+
+namespace Verto.Vcp;
+
+public static class VcpExtensions
+{
+    public static bool IsNullOrEmpty(this string? value) => string.IsNullOrEmpty(value);
+
+    /// <summary>Filters the query by the predicate only when the condition holds.</summary>
+    public static IQueryable<T> WhereIf<T>(this IQueryable<T> query, bool condition, Expression<Func<T, bool>> predicate)
+    {
+        return condition ? query.Where(predicate) : query;
+    }
+}

@@ -1,0 +1,36 @@
+using EvreVex.Galralin.DynamicEntity;
+using Ixtetor.Galralin.AutoMapper;
+using Ixtetor.Galralin.Modularity;
+using Microsoft.Extensions.DependencyInjection;
+using Verto.Vcp.Authorization;
+
+namespace EvreVex.Galralin.DynamicEntity.Tests;
+
+/// <summary>A host's startup module: grants the list-definition policies and adds this assembly's maps.</summary>
+[DependsOn(typeof(GalralinDynamicEntityApplicationModule))]
+public class TestModule : GalralinModule
+{
+    public static readonly string[] Policies =
+    [
+        "EvreVex.Vcp.DynamicEntity.ListDefinition",
+        "EvreVex.Vcp.DynamicEntity.ListDefinition.Create",
+        "EvreVex.Vcp.DynamicEntity.ListDefinition.Update",
+        "EvreVex.Vcp.DynamicEntity.ListDefinition.Delete"
+    ];
+
+    public override void ConfigureServices(ServiceConfigurationContext context)
+    {
+        Configure<PermissionGrantOptions>(options => options.GrantedPolicies.UnionWith(Policies));
+        Configure<GalralinAutoMapperOptions>(options => options.AddMaps<TestModule>(validate: true));
+    }
+}
+
+/// <summary>An application started from <see cref="TestModule"/> for each test class.</summary>
+public abstract class ApplicationTestBase : IDisposable
+{
+    protected GalralinApplication Application { get; } = GalralinApplication.Create<TestModule>();
+
+    protected T Get<T>() where T : notnull => Application.ServiceProvider.GetRequiredService<T>();
+
+    public void Dispose() => Application.Dispose();
+}
