@@ -337,7 +337,7 @@ namespace EvreVex.Galralin.DynamicEntity.ValidationRules
             expression = expression.Trim().ToUpperInvariant();
             
             // Regex para extraer número y unidad: 1Y, 2M, 30D, etc.
-            var match = Regex.Match(expression, @"(\d+)(YEARS?|MONTHS?|DAYS?|WEEKS?)");
+            var match = Regex.Match(expression, @"(\d+)(YEARS?|MONTHS?|DAYS?|WEEKS?|Y|M|D|W)");
             if (!match.Success) return baseDate;
 
             // A run of digits too large for int makes int.Parse throw. The catch in
@@ -350,10 +350,10 @@ namespace EvreVex.Galralin.DynamicEntity.ValidationRules
 
             return unit switch
             {
-                "YEAR" or "YEARS" => baseDate.AddYears(amount),
-                "MONTH" or "MONTHS" => baseDate.AddMonths(amount),
-                "WEEK" or "WEEKS" => baseDate.AddDays(amount * 7),
-                "DAYS" or "DAY" => baseDate.AddDays(amount),
+                "YEAR" or "YEARS" or "Y" => baseDate.AddYears(amount),
+                "MONTH" or "MONTHS" or "M" => baseDate.AddMonths(amount),
+                "WEEK" or "WEEKS" or "W" => baseDate.AddDays(amount * 7),
+                "DAYS" or "DAY" or "D" => baseDate.AddDays(amount),
                 _ => baseDate
             };
         }
