@@ -28,8 +28,10 @@ public partial class ModelDefinitionToModelDefinitionDtoMapper
         this.validationRuleDtoMapper = validationRuleDtoMapper;
     }
 
+    [MapProperty(nameof(ModelDefinition.Fields), nameof(ModelDefinitionDto.FieldsWithMetadata))]
     public override partial ModelDefinitionDto Map(ModelDefinition source);
 
+    [MapProperty(nameof(ModelDefinition.Fields), nameof(ModelDefinitionDto.FieldsWithMetadata))]
     public override partial void Map(ModelDefinition source, ModelDefinitionDto destination);
 
     // ---------- REQUIRED extra mappings ----------
