@@ -20,17 +20,12 @@ public class FieldDefinition : AggregateRoot<Guid>
     /// </summary>
     public string GetDisplayName(string? culture = null)
     {
-        var language = FindLanguage(culture);
+        var language = GetLanguage(culture);
         return language is null ? DisplayName : Labels[language];
     }
 
     /// <summary>The culture whose label GetDisplayName gives, or null when it gives DisplayName.</summary>
-    public string? GetLanguage(string culture)
-    {
-        return FindLanguage(culture);
-    }
-
-    private string? FindLanguage(string? culture)
+    public string? GetLanguage(string? culture)
     {
         while (!string.IsNullOrEmpty(culture))
         {
