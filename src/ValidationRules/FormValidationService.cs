@@ -192,19 +192,19 @@ namespace EvreVex.Galralin.DynamicEntity.ValidationRules
                 return 1;
             }
 
-            // Intentar comparar como DateTime
-            if (TryConvertToDateTime(value1, out var dt1) && TryConvertToDateTime(value2, out var dt2))
-            {
-                var result = dt1.CompareTo(dt2);
-                Logger.LogDebug("Comparing as DateTime: {Date1} vs {Date2} = {Result}", dt1, dt2, result);
-                return result;
-            }
-
             // Intentar comparar como número
             if (TryConvertToNumber(value1, out var num1) && TryConvertToNumber(value2, out var num2))
             {
                 var result = num1.CompareTo(num2);
                 Logger.LogDebug("Comparing as Number: {Num1} vs {Num2} = {Result}", num1, num2, result);
+                return result;
+            }
+
+            // Intentar comparar como DateTime
+            if (TryConvertToDateTime(value1, out var dt1) && TryConvertToDateTime(value2, out var dt2))
+            {
+                var result = dt1.CompareTo(dt2);
+                Logger.LogDebug("Comparing as DateTime: {Date1} vs {Date2} = {Result}", dt1, dt2, result);
                 return result;
             }
 

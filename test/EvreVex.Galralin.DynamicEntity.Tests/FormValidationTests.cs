@@ -98,6 +98,7 @@ public class FormValidationTests : ApplicationTestBase
     public void Ordering_compares_numbers_dates_and_null_below_any_value()
     {
         Assert.True(Holds(GreaterThan, 15, "9"));
+        Assert.True(Holds(GreaterThan, 1.9m, "1.10"));
         Assert.True(Holds(LessThanOrEqual, new DateTime(2024, 1, 31), "2024-02-01"));
         Assert.True(Holds(GreaterThanOrEqual, new DateTimeOffset(2024, 3, 1, 0, 0, 0, TimeSpan.Zero), new DateTime(2024, 3, 1)));
         Assert.True(Holds(LessThan, null, 0));
