@@ -15,7 +15,10 @@ public abstract class ApplicationService
     /// <summary>The module whose object mapper this service uses; unset, the default one.</summary>
     protected Type? ObjectMapperContext { get; set; }
 
-    protected ILogger Logger => ServiceProvider.GetRequiredService<ILoggerFactory>().CreateLogger(GetType().FullName!);
+    private ILogger? _logger;
+
+    /// <summary>Created once, on first use: a service may log many lines per call.</summary>
+    protected ILogger Logger => _logger ??= ServiceProvider.GetRequiredService<ILoggerFactory>().CreateLogger(GetType().FullName!);
 
     protected IObjectMapper ObjectMapper => ObjectMapperContext == null
         ? ServiceProvider.GetRequiredService<IObjectMapper>()
