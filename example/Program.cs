@@ -6,12 +6,12 @@ using EvreVex.Galralin.DynamicEntity.ListDefinitions;
 using EvreVex.Galralin.DynamicEntity.ListDefinitions.Dtos;
 using EvreVex.Galralin.DynamicEntity.ModelDefinitions;
 using EvreVex.Galralin.DynamicEntity.ValidationRules;
-using Ixtetor.Galralin.Modularity;
+using Volo.Abp.Modularity;
 using Microsoft.Extensions.DependencyInjection;
-using Verto.Vcp.Authorization;
+using Volo.Abp.Authorization;
 using ValueType = EvreVex.Galralin.DynamicEntity.ValidationRules.ValueType;
 
-using var application = GalralinApplication.Create<ExampleModule>();
+using var application = AbpApplication.Create<ExampleModule>();
 var services = application.ServiceProvider;
 
 var lists = services.GetRequiredService<IListDefinitionAppService>();
@@ -47,7 +47,7 @@ foreach (var applied in result.AppliedActions)
 
 /// <summary>The host's startup module: grants its user the list-definition policies.</summary>
 [DependsOn(typeof(GalralinDynamicEntityApplicationModule))]
-public class ExampleModule : GalralinModule
+public class ExampleModule : AbpModule
 {
     public override void ConfigureServices(ServiceConfigurationContext context)
     {

@@ -1,6 +1,6 @@
 using EvreVex.Galralin.DynamicEntity.Localization;
 
-using Ixtetor.Galralin.Application.Services;
+using Volo.Abp.Application.Services;
 
 namespace EvreVex.Galralin.DynamicEntity
 {

@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
 using AutoMapper;
-using Ixtetor.Vcp.AutoMapper;
+using Volo.Abp.AutoMapper;
 using EvreVex.Galralin.DynamicEntity.DynamicEntities;
 using EvreVex.Galralin.DynamicEntity.DynamicEntities.Dtos;
 using EvreVex.Galralin.DynamicEntity.FieldDefinitions;
@@ -30,7 +30,7 @@ public class DynamicEntityApplicationAutoMapperProfile : Profile
         CreateMap<ListDefinition, ListDefinitionDto>();
 
         // Ignore Items and populate via AddItems.
-        Ixtetor.Vcp.AutoMapper.AutoMapperExpressionExtensions.Ignore(
+        Volo.Abp.AutoMapper.AutoMapperExpressionExtensions.Ignore(
             CreateMap<CreateListDefinitionDto, ListDefinition>(MemberList.Source)
                 .ForSourceMember(s => s.Items, opt => opt.DoNotValidate()),
             dest => dest.Items)
@@ -46,7 +46,7 @@ public class DynamicEntityApplicationAutoMapperProfile : Profile
         // Items is ignored as a destination member and left unvalidated as a source member, so
         // MemberList.Source validation passes while the items still reach the entity through
         // AddItems.
-        Ixtetor.Vcp.AutoMapper.AutoMapperExpressionExtensions.Ignore(
+        Volo.Abp.AutoMapper.AutoMapperExpressionExtensions.Ignore(
             CreateMap<UpdateListDefinitionDto, ListDefinition>(MemberList.Source)
                 .ForSourceMember(s => s.Items, opt => opt.DoNotValidate()),
             dest => dest.Items)
@@ -145,17 +145,17 @@ public class DynamicEntityApplicationAutoMapperProfile : Profile
             });
 
         // Fields and ValidationRules are not mapped from the DTO; ignore both.
-        Ixtetor.Vcp.AutoMapper.AutoMapperExpressionExtensions.Ignore(
-            Ixtetor.Vcp.AutoMapper.AutoMapperExpressionExtensions.Ignore(
+        Volo.Abp.AutoMapper.AutoMapperExpressionExtensions.Ignore(
+            Volo.Abp.AutoMapper.AutoMapperExpressionExtensions.Ignore(
                 CreateMap<CreateModelDefinitionDto, ModelDefinition>(MemberList.None),
                 x => x.Fields),
             x => x.ValidationRules);
 
         // PermissionSet is also ignored on update, so an update request cannot replace a model's
         // stored permission set through this map.
-        Ixtetor.Vcp.AutoMapper.AutoMapperExpressionExtensions.Ignore(
-            Ixtetor.Vcp.AutoMapper.AutoMapperExpressionExtensions.Ignore(
-                Ixtetor.Vcp.AutoMapper.AutoMapperExpressionExtensions.Ignore(
+        Volo.Abp.AutoMapper.AutoMapperExpressionExtensions.Ignore(
+            Volo.Abp.AutoMapper.AutoMapperExpressionExtensions.Ignore(
+                Volo.Abp.AutoMapper.AutoMapperExpressionExtensions.Ignore(
                     CreateMap<UpdateModelDefinitionDto, ModelDefinition>(MemberList.None),
                     x => x.Fields),
                 x => x.ValidationRules),

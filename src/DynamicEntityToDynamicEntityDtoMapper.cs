@@ -5,9 +5,9 @@ using EvreVex.Galralin.DynamicEntity.DynamicEntities;
 using EvreVex.Galralin.DynamicEntity.DynamicEntities.Dtos;
 using EvreVex.Galralin.DynamicEntity.ModelDefinitions;
 using EvreVex.Galralin.DynamicEntity.ModelDefinitions.Dtos;
-using Verto.Vcp.Domain.Entities;
-using Verto.Vcp.Domain.Entities.Auditing;
-using Verto.Vcp.Mapperly;
+using Volo.Abp.Domain.Entities;
+using Volo.Abp.Domain.Entities.Auditing;
+using Volo.Abp.Mapperly;
 
 namespace EvreVex.Galralin.DynamicEntity;
 

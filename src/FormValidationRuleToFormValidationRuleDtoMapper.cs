@@ -3,8 +3,8 @@ using System.Diagnostics.CodeAnalysis;
 using System.Runtime.CompilerServices;
 using EvreVex.Galralin.DynamicEntity.ValidationRules;
 using EvreVex.Galralin.DynamicEntity.ValidationRules.Dtos;
-using Verto.Vcp.Domain.Entities;
-using Verto.Vcp.Mapperly;
+using Volo.Abp.Domain.Entities;
+using Volo.Abp.Mapperly;
 
 namespace EvreVex.Galralin.DynamicEntity;
 

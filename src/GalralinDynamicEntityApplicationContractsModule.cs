@@ -1,7 +1,7 @@
-using Ixtetor.Galralin.Modularity;
+using Volo.Abp.Modularity;
 
 namespace EvreVex.Galralin.DynamicEntity;
 
-public class GalralinDynamicEntityApplicationContractsModule : GalralinModule
+public class GalralinDynamicEntityApplicationContractsModule : AbpModule
 {
 }

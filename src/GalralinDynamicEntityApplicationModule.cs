@@ -1,8 +1,8 @@
 using global::EvreVex.Galralin.DynamicQuery;
 using Microsoft.Extensions.DependencyInjection;
-using Ixtetor.Galralin.Application;
-using Ixtetor.Galralin.AutoMapper;
-using Ixtetor.Galralin.Modularity;
+using Volo.Abp.Application;
+using Volo.Abp.AutoMapper;
+using Volo.Abp.Modularity;
 using EvreVex.Galralin.DynamicPermission;
 
 namespace EvreVex.Galralin.DynamicEntity
@@ -14,10 +14,10 @@ namespace EvreVex.Galralin.DynamicEntity
         typeof(GalralinDynamicEntityDomainModule),
         typeof(GalralinDynamicEntityApplicationContractsModule),
         typeof(GalralinDynamicPermissionApplicationContractsModule),
-        typeof(GalralinDddApplicationModule),
-        typeof(GalralinAutoMapperModule))]
+        typeof(AbpDddApplicationModule),
+        typeof(AbpAutoMapperModule))]
     [DependsOn(typeof(GalralinDynamicQueryApplicationModule))]
-    public class GalralinDynamicEntityApplicationModule : GalralinModule
+    public class GalralinDynamicEntityApplicationModule : AbpModule
     {
         public override void ConfigureServices(ServiceConfigurationContext context)
         {
@@ -25,7 +25,7 @@ namespace EvreVex.Galralin.DynamicEntity
             // ObjectMapperContext set in DynamicEntityAppService.
             context.Services.AddAutoMapperObjectMapper<GalralinDynamicEntityApplicationModule>();
             // With validate set to true, the maps added from this assembly are validated.
-            Configure<GalralinAutoMapperOptions>(options => { options.AddMaps<GalralinDynamicEntityApplicationModule>(validate: true); });
+            Configure<AbpAutoMapperOptions>(options => { options.AddMaps<GalralinDynamicEntityApplicationModule>(validate: true); });
         }
     }
 }

@@ -1,11 +1,11 @@
 using EvreVex.Galralin.DynamicEntity.ListDefinitions;
 using EvreVex.Galralin.DynamicEntity.ModelDefinitions;
-using Ixtetor.Galralin.Modularity;
+using Volo.Abp.Modularity;
 using Microsoft.Extensions.DependencyInjection;
 
 namespace EvreVex.Galralin.DynamicEntity;
 
-public class GalralinDynamicEntityDomainModule : GalralinModule
+public class GalralinDynamicEntityDomainModule : AbpModule
 {
     public override void ConfigureServices(ServiceConfigurationContext context)
     {

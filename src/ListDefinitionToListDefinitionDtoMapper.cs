@@ -1,5 +1,5 @@
 using Riok.Mapperly.Abstractions;
-using Ixtetor.Vcp.Mapperly;
+using Volo.Abp.Mapperly;
 using EvreVex.Galralin.DynamicEntity.ListDefinitions;
 using EvreVex.Galralin.DynamicEntity.ListDefinitions.Dtos;
 

@@ -1,5 +1,5 @@
 using Riok.Mapperly.Abstractions;
-using Ixtetor.Vcp.Mapperly;
+using Volo.Abp.Mapperly;
 using EvreVex.Galralin.DynamicEntity.FieldDefinitions.Dtos;
 using EvreVex.Galralin.DynamicEntity.ModelDefinitions;
 using EvreVex.Galralin.DynamicEntity.ModelDefinitions.Dtos;

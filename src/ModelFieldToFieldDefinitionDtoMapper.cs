@@ -1,4 +1,4 @@
-using Ixtetor.Vcp.Mapperly;
+using Volo.Abp.Mapperly;
 using EvreVex.Galralin.DynamicEntity.ModelDefinitions;
 using EvreVex.Galralin.DynamicEntity.FieldDefinitions.Dtos;
 using Riok.Mapperly.Abstractions;

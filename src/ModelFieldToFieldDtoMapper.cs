@@ -1,6 +1,6 @@
 using EvreVex.Galralin.DynamicEntity.ModelDefinitions;
 using EvreVex.Galralin.DynamicEntity.ModelDefinitions.Dtos;
-using Verto.Vcp.Mapperly;
+using Volo.Abp.Mapperly;
 
 namespace EvreVex.Galralin.DynamicEntity;
 

@@ -3,7 +3,7 @@ using System.Diagnostics.CodeAnalysis;
 using System.Runtime.CompilerServices;
 using EvreVex.Galralin.DynamicEntity.ValidationRules;
 using EvreVex.Galralin.DynamicEntity.ValidationRules.Dtos;
-using Verto.Vcp.Mapperly;
+using Volo.Abp.Mapperly;
 
 namespace EvreVex.Galralin.DynamicEntity;
 

@@ -1,6 +1,6 @@
 using System;
 using EvreVex.Galralin.DynamicEntity.ModelDefinitions;
-using Verto.Vcp.Domain.Entities.Auditing;
+using Volo.Abp.Domain.Entities.Auditing;
 
 namespace EvreVex.Galralin.DynamicEntity.DynamicEntities;
 

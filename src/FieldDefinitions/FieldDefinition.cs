@@ -1,6 +1,6 @@
 using System;
 using System.Collections.Generic;
-using Verto.Vcp.Domain.Entities;
+using Volo.Abp.Domain.Entities;
 
 namespace EvreVex.Galralin.DynamicEntity.FieldDefinitions;
 

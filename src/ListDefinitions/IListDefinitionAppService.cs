@@ -1,6 +1,6 @@
 using System;
 using System.Threading.Tasks;
-using Verto.Vcp.Application.Dtos;
+using Volo.Abp.Application.Dtos;
 using EvreVex.Galralin.DynamicEntity.ListDefinitions.Dtos;
 
 namespace EvreVex.Galralin.DynamicEntity.ListDefinitions;

@@ -1,6 +1,6 @@
 using System;
 using System.Threading.Tasks;
-using Verto.Vcp.Domain.Repositories;
+using Volo.Abp.Domain.Repositories;
 
 namespace EvreVex.Galralin.DynamicEntity.ListDefinitions;
 

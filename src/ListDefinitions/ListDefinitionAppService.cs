@@ -2,9 +2,9 @@ using System;
 using System.Linq;
 using System.Linq.Expressions;
 using System.Threading.Tasks;
-using Verto.Vcp;
-using Verto.Vcp.Application.Dtos;
-using Verto.Vcp.Application.Services;
+using Volo.Abp;
+using Volo.Abp.Application.Dtos;
+using Volo.Abp.Application.Services;
 using EvreVex.Galralin.DynamicEntity.ListDefinitions.Dtos;
 
 namespace EvreVex.Galralin.DynamicEntity.ListDefinitions;

@@ -1,4 +1,4 @@
-using Verto.Vcp;
+using Volo.Abp;
 
 namespace EvreVex.Galralin.DynamicEntity.ModelDefinitions;
 

@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using EvreVex.Galralin.DynamicEntity.FieldDefinitions;
 using EvreVex.Galralin.DynamicEntity.ValidationRules;
-using Verto.Vcp.Domain.Entities;
+using Volo.Abp.Domain.Entities;
 
 namespace EvreVex.Galralin.DynamicEntity.ModelDefinitions;
 

@@ -5,9 +5,9 @@ using System.Linq;
 using System.Threading.Tasks;
 using Microsoft.Extensions.Localization;
 using Microsoft.Extensions.Logging;
-using Verto.Vcp;
-using Verto.Vcp.Application.Services;
-using Verto.Vcp.Domain.Repositories;
+using Volo.Abp;
+using Volo.Abp.Application.Services;
+using Volo.Abp.Domain.Repositories;
 using Microsoft.AspNetCore.Authorization;
 using EvreVex.Galralin.DynamicEntity.ModelDefinitions.Dtos;
 

@@ -1,5 +1,5 @@
 using System;
-using Verto.Vcp.Domain.Repositories;
+using Volo.Abp.Domain.Repositories;
 
 namespace EvreVex.Galralin.DynamicEntity.ModelDefinitions;
 

@@ -9,7 +9,7 @@ using Microsoft.Extensions.Logging;
 using EvreVex.Galralin.DynamicEntity.DynamicEntities;
 using EvreVex.Galralin.DynamicEntity.ModelDefinitions;
 using EvreVex.Galralin.DynamicEntity.ValidationRules.Dtos;
-using Verto.Vcp.Application.Services;
+using Volo.Abp.Application.Services;
 
 namespace EvreVex.Galralin.DynamicEntity.ValidationRules
 {

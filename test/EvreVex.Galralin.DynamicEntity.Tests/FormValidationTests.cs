@@ -3,7 +3,7 @@ using EvreVex.Galralin.DynamicEntity.FieldDefinitions;
 using EvreVex.Galralin.DynamicEntity.ModelDefinitions;
 using EvreVex.Galralin.DynamicEntity.ValidationRules;
 using EvreVex.Galralin.DynamicEntity.ValidationRules.Dtos;
-using Verto.Vcp.Domain.Entities;
+using Volo.Abp.Domain.Entities;
 using Xunit;
 using static EvreVex.Galralin.DynamicEntity.ValidationRules.ComparisonOperator;
 using ValueType = EvreVex.Galralin.DynamicEntity.ValidationRules.ValueType;

@@ -1,9 +1,9 @@
 using EvreVex.Galralin.DynamicEntity.ListDefinitions;
 using EvreVex.Galralin.DynamicEntity.ListDefinitions.Dtos;
 using Microsoft.Extensions.Options;
-using Verto.Vcp;
-using Verto.Vcp.Authorization;
-using Verto.Vcp.Domain.Entities;
+using Volo.Abp;
+using Volo.Abp.Authorization;
+using Volo.Abp.Domain.Entities;
 using Xunit;
 
 namespace EvreVex.Galralin.DynamicEntity.Tests;

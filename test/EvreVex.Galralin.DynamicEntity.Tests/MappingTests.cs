@@ -9,7 +9,7 @@ using EvreVex.Galralin.DynamicEntity.ModelDefinitions;
 using EvreVex.Galralin.DynamicEntity.ModelDefinitions.Dtos;
 using EvreVex.Galralin.DynamicEntity.ValidationRules;
 using EvreVex.Galralin.DynamicEntity.ValidationRules.Dtos;
-using Verto.Vcp.ObjectMapping;
+using Volo.Abp.ObjectMapping;
 using Xunit;
 using DynamicEntityEntity = EvreVex.Galralin.DynamicEntity.DynamicEntities.DynamicEntity;
 using ValueType = EvreVex.Galralin.DynamicEntity.ValidationRules.ValueType;

@@ -1,14 +1,14 @@
 using EvreVex.Galralin.DynamicEntity;
-using Ixtetor.Galralin.AutoMapper;
-using Ixtetor.Galralin.Modularity;
+using Volo.Abp.AutoMapper;
+using Volo.Abp.Modularity;
 using Microsoft.Extensions.DependencyInjection;
-using Verto.Vcp.Authorization;
+using Volo.Abp.Authorization;
 
 namespace EvreVex.Galralin.DynamicEntity.Tests;
 
 /// <summary>A host's startup module: grants the list-definition policies and adds this assembly's maps.</summary>
 [DependsOn(typeof(GalralinDynamicEntityApplicationModule))]
-public class TestModule : GalralinModule
+public class TestModule : AbpModule
 {
     public static readonly string[] Policies =
     [
@@ -21,14 +21,14 @@ public class TestModule : GalralinModule
     public override void ConfigureServices(ServiceConfigurationContext context)
     {
         Configure<PermissionGrantOptions>(options => options.GrantedPolicies.UnionWith(Policies));
-        Configure<GalralinAutoMapperOptions>(options => options.AddMaps<TestModule>(validate: true));
+        Configure<AbpAutoMapperOptions>(options => options.AddMaps<TestModule>(validate: true));
     }
 }
 
 /// <summary>An application started from <see cref="TestModule"/> for each test class.</summary>
 public abstract class ApplicationTestBase : IDisposable
 {
-    protected GalralinApplication Application { get; } = GalralinApplication.Create<TestModule>();
+    protected AbpApplication Application { get; } = AbpApplication.Create<TestModule>();
 
     protected T Get<T>() where T : notnull => Application.ServiceProvider.GetRequiredService<T>();
 

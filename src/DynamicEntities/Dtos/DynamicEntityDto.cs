@@ -1,6 +1,6 @@
 using System;
 using EvreVex.Galralin.DynamicEntity.ModelDefinitions.Dtos;
-using Verto.Vcp.Application.Dtos;
+using Volo.Abp.Application.Dtos;
 
 namespace EvreVex.Galralin.DynamicEntity.DynamicEntities.Dtos;
 

@@ -1,6 +1,6 @@
 using System;
 using System.Collections.Generic;
-using Verto.Vcp.Application.Dtos;
+using Volo.Abp.Application.Dtos;
 
 namespace EvreVex.Galralin.DynamicEntity.FieldDefinitions.Dtos;
 

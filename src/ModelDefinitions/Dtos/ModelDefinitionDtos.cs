@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using EvreVex.Galralin.DynamicEntity.FieldDefinitions.Dtos;
 using EvreVex.Galralin.DynamicEntity.ValidationRules.Dtos;
-using Verto.Vcp.Application.Dtos;
+using Volo.Abp.Application.Dtos;
 
 namespace EvreVex.Galralin.DynamicEntity.ModelDefinitions.Dtos;
 

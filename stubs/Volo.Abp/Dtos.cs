@@ -1,5 +1,5 @@
-// Stand-in for the framework's Verto.Vcp.Application.Dtos (no package of the framework is served).
-namespace Verto.Vcp.Application.Dtos;
+// Stand-in for the framework's Volo.Abp.Application.Dtos (no package of the framework is served).
+namespace Volo.Abp.Application.Dtos;
 
 public class EntityDto<TKey>
 {

@@ -1,13 +1,13 @@
-// Stand-in for the framework's Verto.Vcp.Application.Services CRUD service (no package of the framework
+// Stand-in for the framework's Volo.Abp.Application.Services CRUD service (no package of the framework
 // is served). Each operation checks its policy, when one is set, before it runs.
 using Microsoft.Extensions.DependencyInjection;
 using Microsoft.Extensions.Options;
-using Verto.Vcp.Application.Dtos;
-using Verto.Vcp.Authorization;
-using Verto.Vcp.Domain.Entities;
-using Verto.Vcp.Domain.Repositories;
+using Volo.Abp.Application.Dtos;
+using Volo.Abp.Authorization;
+using Volo.Abp.Domain.Entities;
+using Volo.Abp.Domain.Repositories;
 
-namespace Verto.Vcp.Application.Services;
+namespace Volo.Abp.Application.Services;
 
 public abstract class CrudAppService<TEntity, TEntityDto, TKey, TGetListInput, TCreateInput, TUpdateInput>
     : ApplicationService

@@ -1,7 +1,7 @@
-// Stand-in for the framework's Verto.Vcp business exception (no package of the framework is served).
+// Stand-in for the framework's Volo.Abp business exception (no package of the framework is served).
 using Microsoft.Extensions.Logging;
 
-namespace Verto.Vcp;
+namespace Volo.Abp;
 
 /// <summary>
 /// An error that a business rule raises, with a code that callers can tell apart and data that

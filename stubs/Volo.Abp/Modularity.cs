@@ -1,10 +1,10 @@
-// Stand-in for the framework's Ixtetor.Galralin.Modularity: modules and the start-up that a host calls
+// Stand-in for the framework's Volo.Abp.Modularity: modules and the start-up that a host calls
 // (no package of the framework is served). The work is handed on to Microsoft.Extensions.DependencyInjection.
 using System.Reflection;
 using Microsoft.Extensions.DependencyInjection;
-using Verto.Vcp.Application.Services;
+using Volo.Abp.Application.Services;
 
-namespace Ixtetor.Galralin.Modularity;
+namespace Volo.Abp.Modularity;
 
 [AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
 public class DependsOnAttribute : Attribute
@@ -27,7 +27,7 @@ public class ServiceConfigurationContext
     }
 }
 
-public abstract class GalralinModule
+public abstract class AbpModule
 {
     private ServiceConfigurationContext? _context;
 
@@ -55,21 +55,21 @@ public abstract class GalralinModule
 }
 
 /// <summary>An application started from one module and the modules it depends on.</summary>
-public sealed class GalralinApplication : IDisposable
+public sealed class AbpApplication : IDisposable
 {
     private readonly ServiceProvider _serviceProvider;
 
     public IServiceProvider ServiceProvider => _serviceProvider;
 
-    private GalralinApplication(ServiceProvider serviceProvider)
+    private AbpApplication(ServiceProvider serviceProvider)
     {
         _serviceProvider = serviceProvider;
     }
 
-    public static GalralinApplication Create<TStartupModule>()
-        where TStartupModule : GalralinModule
+    public static AbpApplication Create<TStartupModule>()
+        where TStartupModule : AbpModule
     {
-        var modules = new List<GalralinModule>();
+        var modules = new List<AbpModule>();
         AddWithDependencies(typeof(TStartupModule), modules, new HashSet<Type>());
 
         var services = new ServiceCollection();
@@ -86,7 +86,7 @@ public sealed class GalralinApplication : IDisposable
             RegisterByConvention(services, type);
         }
 
-        var application = new GalralinApplication(services.BuildServiceProvider());
+        var application = new AbpApplication(services.BuildServiceProvider());
         foreach (var module in modules)
         {
             module.OnApplicationInitialization(application.ServiceProvider);
@@ -98,7 +98,7 @@ public sealed class GalralinApplication : IDisposable
     public void Dispose() => _serviceProvider.Dispose();
 
     /// <summary>Depth first: each module comes after the modules it depends on, and only once.</summary>
-    private static void AddWithDependencies(Type moduleType, List<GalralinModule> modules, HashSet<Type> visited)
+    private static void AddWithDependencies(Type moduleType, List<AbpModule> modules, HashSet<Type> visited)
     {
         if (!visited.Add(moduleType))
         {
@@ -110,7 +110,7 @@ public sealed class GalralinApplication : IDisposable
             AddWithDependencies(dependency, modules, visited);
         }
 
-        modules.Add((GalralinModule)Activator.CreateInstance(moduleType)!);
+        modules.Add((AbpModule)Activator.CreateInstance(moduleType)!);
     }
 
     /// <summary>
@@ -146,7 +146,7 @@ public sealed class GalralinApplication : IDisposable
     {
         for (; type != null; type = type.BaseType)
         {
-            if (type.IsGenericType && type.GetGenericTypeDefinition() == typeof(Verto.Vcp.Mapperly.MapperBase<,>))
+            if (type.IsGenericType && type.GetGenericTypeDefinition() == typeof(Volo.Abp.Mapperly.MapperBase<,>))
             {
                 return true;
             }

@@ -1,9 +1,9 @@
-// Stand-in for the framework's Verto.Vcp string and query extensions (no package of the framework is served).
+// Stand-in for the framework's Volo.Abp string and query extensions (no package of the framework is served).
 using System.Linq.Expressions;
 
-namespace Verto.Vcp;
+namespace Volo.Abp;
 
-public static class VcpExtensions
+public static class AbpExtensions
 {
     public static bool IsNullOrEmpty(this string? value) => string.IsNullOrEmpty(value);
 

@@ -1,6 +1,6 @@
-// Stand-in for the framework's Verto.Vcp authorization: no sign-in service is rebuilt. The host grants
+// Stand-in for the framework's Volo.Abp authorization: no sign-in service is rebuilt. The host grants
 // its user policies in PermissionGrantOptions; a policy that is not granted there is refused.
-namespace Verto.Vcp.Authorization;
+namespace Volo.Abp.Authorization;
 
 public class PermissionGrantOptions
 {

@@ -1,8 +1,8 @@
-// Stand-in for the framework's Ixtetor.Vcp.AutoMapper extensions (no package of the framework is served).
+// Stand-in for the framework's Volo.Abp.AutoMapper extensions (no package of the framework is served).
 using System.Linq.Expressions;
 using AutoMapper;
 
-namespace Ixtetor.Vcp.AutoMapper;
+namespace Volo.Abp.AutoMapper;
 
 public static class AutoMapperExpressionExtensions
 {

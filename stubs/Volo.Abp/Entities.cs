@@ -1,5 +1,5 @@
-// Stand-in for the framework's Verto.Vcp.Domain.Entities (no package of the framework is served).
-namespace Verto.Vcp.Domain.Entities
+// Stand-in for the framework's Volo.Abp.Domain.Entities (no package of the framework is served).
+namespace Volo.Abp.Domain.Entities
 {
     public abstract class Entity<TKey>
     {
@@ -20,7 +20,7 @@ namespace Verto.Vcp.Domain.Entities
     }
 }
 
-namespace Verto.Vcp.Domain.Entities.Auditing
+namespace Volo.Abp.Domain.Entities.Auditing
 {
     public abstract class FullAuditedAggregateRoot<TKey> : AggregateRoot<TKey>
     {

@@ -1,5 +1,5 @@
-// Stand-in for the framework's Verto.Vcp.Mapperly base of the Mapperly mappers (no package of the framework is served).
-namespace Verto.Vcp.Mapperly;
+// Stand-in for the framework's Volo.Abp.Mapperly base of the Mapperly mappers (no package of the framework is served).
+namespace Volo.Abp.Mapperly;
 
 /// <summary>
 /// A mapper of one pair of types. The start-up registers each subclass as itself.

@@ -1,10 +1,10 @@
-// Stand-in for the framework's Verto.Vcp.Application.Services base of application services (no package
+// Stand-in for the framework's Volo.Abp.Application.Services base of application services (no package
 // of the framework is served). The start-up sets ServiceProvider when it builds a service.
 using Microsoft.Extensions.DependencyInjection;
 using Microsoft.Extensions.Logging;
-using Verto.Vcp.ObjectMapping;
+using Volo.Abp.ObjectMapping;
 
-namespace Verto.Vcp.Application.Services;
+namespace Volo.Abp.Application.Services;
 
 public abstract class ApplicationService
 {

@@ -1,16 +1,16 @@
-// Stand-in for the framework's Ixtetor.Galralin.AutoMapper integration (no package of the framework is
+// Stand-in for the framework's Volo.Abp.AutoMapper integration (no package of the framework is
 // served): the object mappers hand the work on to AutoMapper.
 using System.Reflection;
 using AutoMapper;
 using AutoMapper.Internal;
-using Ixtetor.Galralin.Modularity;
+using Volo.Abp.Modularity;
 using Microsoft.Extensions.DependencyInjection;
 using Microsoft.Extensions.Options;
-using Verto.Vcp.ObjectMapping;
+using Volo.Abp.ObjectMapping;
 
-namespace Ixtetor.Galralin.AutoMapper;
+namespace Volo.Abp.AutoMapper;
 
-public class GalralinAutoMapperOptions
+public class AbpAutoMapperOptions
 {
     /// <summary>The assemblies whose profiles are added, and whether those profiles are validated.</summary>
     internal Dictionary<Assembly, bool> Assemblies { get; } = new();
@@ -26,13 +26,13 @@ public class GalralinAutoMapperOptions
 /// Registers AutoMapper over every profile added with AddMaps as the default object mapper. The
 /// configuration is built, and validated, when the application starts.
 /// </summary>
-public class GalralinAutoMapperModule : GalralinModule
+public class AbpAutoMapperModule : AbpModule
 {
     public override void ConfigureServices(ServiceConfigurationContext context)
     {
         context.Services.AddSingleton<IMapper>(provider =>
         {
-            var assemblies = provider.GetRequiredService<IOptions<GalralinAutoMapperOptions>>().Value.Assemblies;
+            var assemblies = provider.GetRequiredService<IOptions<AbpAutoMapperOptions>>().Value.Assemblies;
             var configuration = new MapperConfiguration(cfg => cfg.AddMaps(assemblies.Keys));
             foreach (var profile in assemblies.Where(a => a.Value).SelectMany(a => a.Key.GetTypes())
                          .Where(t => typeof(Profile).IsAssignableFrom(t) && !t.IsAbstract))
@@ -73,7 +73,7 @@ public class AutoMapperObjectMapper<TContext> : AutoMapperObjectMapper, IObjectM
     }
 }
 
-public static class GalralinAutoMapperServiceCollectionExtensions
+public static class AbpAutoMapperServiceCollectionExtensions
 {
     /// <summary>Registers the object mapper of the context TContext.</summary>
     public static IServiceCollection AddAutoMapperObjectMapper<TContext>(this IServiceCollection services)

@@ -1,5 +1,5 @@
-// Stand-in for the framework's Verto.Vcp object mapper abstraction (no package of the framework is served).
-namespace Verto.Vcp.ObjectMapping;
+// Stand-in for the framework's Volo.Abp object mapper abstraction (no package of the framework is served).
+namespace Volo.Abp.ObjectMapping;
 
 public interface IObjectMapper
 {

@@ -1,9 +1,9 @@
-// Stand-in for the framework's Verto.Vcp.Domain.Repositories: the module's data lives in memory,
+// Stand-in for the framework's Volo.Abp.Domain.Repositories: the module's data lives in memory,
 // as long as the application that holds the repository (no package of the framework is served).
 using System.Collections.Concurrent;
-using Verto.Vcp.Domain.Entities;
+using Volo.Abp.Domain.Entities;
 
-namespace Verto.Vcp.Domain.Repositories;
+namespace Volo.Abp.Domain.Repositories;
 
 public interface IRepository<TEntity, TKey>
     where TEntity : Entity<TKey>
