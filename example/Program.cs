@@ -6,12 +6,17 @@ using EvreVex.Galralin.DynamicEntity.ListDefinitions;
 using EvreVex.Galralin.DynamicEntity.ListDefinitions.Dtos;
 using EvreVex.Galralin.DynamicEntity.ModelDefinitions;
 using EvreVex.Galralin.DynamicEntity.ValidationRules;
-using Volo.Abp.Modularity;
+using Microsoft.Extensions.Configuration;
 using Microsoft.Extensions.DependencyInjection;
+using Volo.Abp;
+using Volo.Abp.Modularity;
 using Volo.Abp.Authorization;
 using ValueType = EvreVex.Galralin.DynamicEntity.ValidationRules.ValueType;
 
-using var application = AbpApplication.Create<ExampleModule>();
+// The framework's telemetry is off: the host has nothing to report.
+using var application = AbpApplicationFactory.Create<ExampleModule>(options => options.Services.ReplaceConfiguration(
+    new ConfigurationBuilder().AddInMemoryCollection([new("Abp:Telemetry:IsEnabled", "false")]).Build()));
+application.Initialize();
 var services = application.ServiceProvider;
 
 var lists = services.GetRequiredService<IListDefinitionAppService>();

@@ -1,5 +1,5 @@
 // Stand-in for the framework's Volo.Abp.Application.Services base of application services (no package
-// of the framework is served). The start-up sets ServiceProvider when it builds a service.
+// of the framework is served). Its registrar (Application.cs) sets ServiceProvider when it builds a service.
 using Microsoft.Extensions.DependencyInjection;
 using Microsoft.Extensions.Logging;
 using Volo.Abp.ObjectMapping;

@@ -45,9 +45,9 @@ public class AbpAutoMapperModule : AbpModule
         context.Services.AddTransient<IObjectMapper, AutoMapperObjectMapper>();
     }
 
-    public override void OnApplicationInitialization(IServiceProvider serviceProvider)
+    public override void OnApplicationInitialization(ApplicationInitializationContext context)
     {
-        serviceProvider.GetRequiredService<IMapper>();
+        context.ServiceProvider.GetRequiredService<IMapper>();
     }
 }
 

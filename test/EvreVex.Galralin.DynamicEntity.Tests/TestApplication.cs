@@ -1,7 +1,9 @@
 using EvreVex.Galralin.DynamicEntity;
 using Volo.Abp.AutoMapper;
 using Volo.Abp.Modularity;
+using Microsoft.Extensions.Configuration;
 using Microsoft.Extensions.DependencyInjection;
+using Volo.Abp;
 using Volo.Abp.Authorization;
 
 namespace EvreVex.Galralin.DynamicEntity.Tests;
@@ -28,7 +30,15 @@ public class TestModule : AbpModule
 /// <summary>An application started from <see cref="TestModule"/> for each test class.</summary>
 public abstract class ApplicationTestBase : IDisposable
 {
-    protected AbpApplication Application { get; } = AbpApplication.Create<TestModule>();
+    protected IAbpApplicationWithInternalServiceProvider Application { get; }
+
+    protected ApplicationTestBase()
+    {
+        // The framework's telemetry is off, as in the example host.
+        Application = AbpApplicationFactory.Create<TestModule>(options => options.Services.ReplaceConfiguration(
+            new ConfigurationBuilder().AddInMemoryCollection([new("Abp:Telemetry:IsEnabled", "false")]).Build()));
+        Application.Initialize();
+    }
 
     protected T Get<T>() where T : notnull => Application.ServiceProvider.GetRequiredService<T>();
 
