@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
 using AutoMapper;
+using EvreVex.Galralin.AutoMapper;
 using Volo.Abp.AutoMapper;
 using EvreVex.Galralin.DynamicEntity.DynamicEntities;
 using EvreVex.Galralin.DynamicEntity.DynamicEntities.Dtos;
@@ -30,10 +31,9 @@ public class DynamicEntityApplicationAutoMapperProfile : Profile
         CreateMap<ListDefinition, ListDefinitionDto>();
 
         // Ignore Items and populate via AddItems.
-        Volo.Abp.AutoMapper.AutoMapperExpressionExtensions.Ignore(
-            CreateMap<CreateListDefinitionDto, ListDefinition>(MemberList.Source)
-                .ForSourceMember(s => s.Items, opt => opt.DoNotValidate()),
-            dest => dest.Items)
+        CreateMap<CreateListDefinitionDto, ListDefinition>(MemberList.Source)
+            .ForSourceMember(s => s.Items, opt => opt.DoNotValidate())
+            .Ignore(dest => dest.Items)
             .AfterMap((src, dest) =>
             {
                 // ToDictionary throws on two items with the same Name and on a null Name, so a
@@ -46,10 +46,9 @@ public class DynamicEntityApplicationAutoMapperProfile : Profile
         // Items is ignored as a destination member and left unvalidated as a source member, so
         // MemberList.Source validation passes while the items still reach the entity through
         // AddItems.
-        Volo.Abp.AutoMapper.AutoMapperExpressionExtensions.Ignore(
-            CreateMap<UpdateListDefinitionDto, ListDefinition>(MemberList.Source)
-                .ForSourceMember(s => s.Items, opt => opt.DoNotValidate()),
-            dest => dest.Items)
+        CreateMap<UpdateListDefinitionDto, ListDefinition>(MemberList.Source)
+            .ForSourceMember(s => s.Items, opt => opt.DoNotValidate())
+            .Ignore(dest => dest.Items)
             .AfterMap((src, dest) =>
             {
                 // Same duplicate-name rule as on create: repeated or null item names throw before
@@ -97,13 +96,13 @@ public class DynamicEntityApplicationAutoMapperProfile : Profile
                     {
                         // The match is by FieldDefinitionId, so if a model lists the same field
                         // definition twice, every entry takes the display name of the first match.
-                        var f = src.Fields.FirstOrDefault(mf => mf.FieldDefinitionId == fieldDto.FieldDefinitionId);
-                        if (f?.FieldDefinition != null)
+                        var modelField = src.Fields.FirstOrDefault(mf => mf.FieldDefinitionId == fieldDto.FieldDefinitionId);
+                        if (modelField?.FieldDefinition != null)
                         {
                             // This overwrites the culture-specific DisplayName set in the
                             // projection above, so the parameterless GetDisplayName result is what
                             // clients see.
-                            fieldDto.DisplayName = f.FieldDefinition.GetDisplayName();
+                            fieldDto.DisplayName = modelField.FieldDefinition.GetDisplayName();
                         }
                     }
                 }
@@ -113,7 +112,7 @@ public class DynamicEntityApplicationAutoMapperProfile : Profile
                     ? src.ValidationRules
                         .OrderBy(r => r.Priority)
                         .ThenBy(r => r.Name)
-                        .Select(r => FormValidationRuleExtensions.ToDto(r)).ToList()
+                        .Select(r => r.ToDto()).ToList()
                     : new List<FormValidationRuleDto>()));
 
         // Maps a model field by delegating to the FieldDefinition map; the ModelField's own Order,
@@ -145,29 +144,23 @@ public class DynamicEntityApplicationAutoMapperProfile : Profile
             });
 
         // Fields and ValidationRules are not mapped from the DTO; ignore both.
-        Volo.Abp.AutoMapper.AutoMapperExpressionExtensions.Ignore(
-            Volo.Abp.AutoMapper.AutoMapperExpressionExtensions.Ignore(
-                CreateMap<CreateModelDefinitionDto, ModelDefinition>(MemberList.None),
-                x => x.Fields),
-            x => x.ValidationRules);
+        CreateMap<CreateModelDefinitionDto, ModelDefinition>(MemberList.None)
+            .Ignore(x => x.Fields)
+            .Ignore(x => x.ValidationRules);
 
         // PermissionSet is also ignored on update, so an update request cannot replace a model's
         // stored permission set through this map.
-        Volo.Abp.AutoMapper.AutoMapperExpressionExtensions.Ignore(
-            Volo.Abp.AutoMapper.AutoMapperExpressionExtensions.Ignore(
-                Volo.Abp.AutoMapper.AutoMapperExpressionExtensions.Ignore(
-                    CreateMap<UpdateModelDefinitionDto, ModelDefinition>(MemberList.None),
-                    x => x.Fields),
-                x => x.ValidationRules),
-            x => x.PermissionSet);
+        CreateMap<UpdateModelDefinitionDto, ModelDefinition>(MemberList.None)
+            .Ignore(x => x.Fields)
+            .Ignore(x => x.ValidationRules)
+            .Ignore(x => x.PermissionSet);
 
         CreateMap<PermissionSetDto, PermissionSetValueObject>();
         CreateMap<PermissionSetValueObject, PermissionSetDto>();
 
         // Properties coming from IHasFieldsObject are skipped here, so those values are never
         // filled by this map.
-        EvreVex.Galralin.AutoMapper.DynamicEntityAutoMapperExpressionExtensions.IgnoreIHasFieldsObjectProperties(
-            CreateMap<DynamicEntities.DynamicEntity, DynamicEntityDto>());
+        CreateMap<DynamicEntities.DynamicEntity, DynamicEntityDto>().IgnoreIHasFieldsObjectProperties();
 
         // ValidationRules DTO mappings
         CreateMap<FormValidationRule, FormValidationRuleDto>()

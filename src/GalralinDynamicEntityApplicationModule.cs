@@ -1,4 +1,4 @@
-using global::EvreVex.Galralin.DynamicQuery;
+using EvreVex.Galralin.DynamicQuery;
 using Microsoft.Extensions.DependencyInjection;
 using Volo.Abp.Application;
 using Volo.Abp.AutoMapper;

@@ -34,8 +34,6 @@ public partial class ModelDefinitionToModelDefinitionDtoMapper
     [MapProperty(nameof(ModelDefinition.Fields), nameof(ModelDefinitionDto.FieldsWithMetadata))]
     public override partial void Map(ModelDefinition source, ModelDefinitionDto destination);
 
-    // ---------- REQUIRED extra mappings ----------
-
     private List<FieldDefinitionDto> MapFields(
         List<ModelField>? fields)
     {

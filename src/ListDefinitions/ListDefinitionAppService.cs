@@ -40,8 +40,8 @@ public class ListDefinitionAppService : CrudAppService<ListDefinition, ListDefin
     protected override async Task<IQueryable<ListDefinition>> CreateFilteredQueryAsync(GetListDefinitionListInput input)
     {
         return (await base.CreateFilteredQueryAsync(input))
-            .WhereIf(input.ParentId.HasValue, fd => fd.ParentId == input.ParentId.Value)
-            .WhereIf(!input.Filter.IsNullOrEmpty(), fd => fd.Name.Contains(input.Filter!));
+            .WhereIf(input.ParentId.HasValue, list => list.ParentId == input.ParentId.Value)
+            .WhereIf(!input.Filter.IsNullOrEmpty(), list => list.Name.Contains(input.Filter!));
     }
 
     public async Task<ListDefinitionDto> GetByNameAsync(string name)
@@ -77,11 +77,11 @@ public class ListDefinitionAppService : CrudAppService<ListDefinition, ListDefin
 
     private async Task CheckDuplicateName(CreateListDefinitionDto input, Guid? id = null)
     {
-        var type = await _repository.GetByNameAsync(input.Name, false);
+        var existing = await _repository.GetByNameAsync(input.Name, false);
         
         // Any existing list with this name refuses the request when no id is given. When an id is
         // given, a match on that same id is allowed, so a list may keep its own name.
-        if (type is not null && (id is null || type.Id != id.Value))
+        if (existing is not null && (id is null || existing.Id != id.Value))
             throw new BusinessException("DynamicEntity:003").WithData("Name", input.Name);
     }
 }

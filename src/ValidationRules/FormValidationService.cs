@@ -58,7 +58,7 @@ namespace EvreVex.Galralin.DynamicEntity.ValidationRules
             Logger.LogDebug("EvaluateExpression START: Field={Field}, Operator={Operator}, Value={Value} (Type: {ValueType})", 
                 expression.Field, expression.Operator, expression.Value, expression.Value?.GetType());
 
-            // 1. Intentar obtener valor de campo estándar (F1, F2...)
+            // Intentar obtener valor de campo estándar (F1, F2...)
             if (fields.HasField(expression.Field))
             {
                 fieldValue = fields.GetField(expression.Field);
@@ -230,11 +230,11 @@ namespace EvreVex.Galralin.DynamicEntity.ValidationRules
                 return true;
             }
 
-            if (value is DateTimeOffset dto)
+            if (value is DateTimeOffset dateTimeOffset)
             {
                 // The offset is discarded and the clock time is kept as it stands. Two offsets of
                 // the same instant can therefore compare as different times.
-                dateTime = dto.DateTime;
+                dateTime = dateTimeOffset.DateTime;
                 return true;
             }
 
@@ -435,13 +435,13 @@ namespace EvreVex.Galralin.DynamicEntity.ValidationRules
             // Evaluar cada regla (los valores dinámicos y campos se resuelven dentro de EvaluateExpression/CompareValues)
             foreach (var rule in sortedRules)
             {
-                var conditionDto = RuleConditionExtensions.ToDto(rule.Condition);
+                var conditionDto = rule.Condition.ToDto();
                 if (EvaluateCondition(conditionDto, fields))
                 {
                     // Aplicar las acciones de la regla
                     foreach (var action in rule.Actions)
                     {
-                        var actionDto = RuleActionExtensions.ToDto(action);
+                        var actionDto = action.ToDto();
                         var appliedAction = new AppliedActionDto
                         {
                             RuleId = rule.Id,
